@@ -35,9 +35,8 @@ namespace MD_SW_ConnectSW
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            SwVersionInfo info = lstVersion.SelectedItem as SwVersionInfo;
-            if (info == null)
-                return;
+            // The first version is selected from the start, and a single-choice list can't be cleared.
+            SwVersionInfo info = (SwVersionInfo)lstVersion.SelectedItem;
             if (isRunning)
                 ConnectSW.iSwApp = Marshal.GetActiveObject(info.ProgID) as SldWorks;
             else
