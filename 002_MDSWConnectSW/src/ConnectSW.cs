@@ -54,6 +54,7 @@ namespace MD_SW_ConnectSW
                     }
                     else if (swProcess.Length == 1)
                     { 
+                            swProcess[0].Dispose();
                             bool res = false;
                         // Up to nine attempts are made, stopping as soon as a reference is
                         // obtained.
@@ -72,6 +73,7 @@ namespace MD_SW_ConnectSW
                         // Several processes are running, so the choice is based on the versions
                         // actually running, not on what is installed.
                         List<SwVersionInfo> List = GetSwVersionInfoByProcess(swProcess);
+                        foreach (Process p in swProcess) p.Dispose();
                         if (List.Count == 1)
                         {
                             iSwApp = Marshal.GetActiveObject(List[0].ProgID) as SldWorks;
@@ -270,6 +272,9 @@ namespace MD_SW_ConnectSW
                 // and then reused.
                 if (zzziversion == -1)
                 {
+                    // A cancelled picker leaves iSwApp null: nothing is connected to read from.
+                    if (iSwApp == null)
+                        throw new SWException("无法连接到Solidworks,请检查!");
                     string mbuf = iSwApp.RevisionNumber();
                     // Everything from the first dot on is dropped, so "29.1.0" becomes "29" and
                     // the cached version is 29.
@@ -288,6 +293,9 @@ namespace MD_SW_ConnectSW
                 // process.
                 if (iswlanguagename == -1)
                 {
+                    // A cancelled picker leaves iSwApp null: nothing is connected to read from.
+                    if (iSwApp == null)
+                        throw new SWException("无法连接到Solidworks,请检查!");
                     string lang=iSwApp.GetCurrentLanguage();
                     bool bUseChineseKeyboard=iSwApp.GetUserPreferenceToggle(83);
                     bool bUseChineseFonts=iSwApp.GetUserPreferenceToggle(262);
