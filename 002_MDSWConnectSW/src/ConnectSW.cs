@@ -263,14 +263,14 @@ namespace MD_SW_ConnectSW
             return resList;
         }
 
-        static int zzziversion = -1;
+        static int iswversion = -1;
         private static int iSWVersion
         {
             get
             {
                 // -1 means not read yet. The value is read once, connecting first through iSwApp,
                 // and then reused.
-                if (zzziversion == -1)
+                if (iswversion == -1)
                 {
                     // A cancelled picker leaves iSwApp null: nothing is connected to read from.
                     if (iSwApp == null)
@@ -279,9 +279,9 @@ namespace MD_SW_ConnectSW
                     // Everything from the first dot on is dropped, so "29.1.0" becomes "29" and
                     // the cached version is 29.
                     mbuf=mbuf.Remove(mbuf.IndexOf('.'));
-                    zzziversion = Convert.ToInt16(mbuf);
+                    iswversion = Convert.ToInt16(mbuf);
                 }
-                return zzziversion;
+                return iswversion;
             }
         }
         static int iswlanguagename = -1;
