@@ -27,8 +27,7 @@ namespace MD_SW_ConnectSW
                 if (iswapp == null)
                 {
                     //获取系统中名为 "SLDWORKS" 的所有进程
-                    Process[] swProcess = null;
-                    swProcess = Process.GetProcessesByName("SLDWORKS");
+                    Process[] swProcess = Process.GetProcessesByName("SLDWORKS");
 
                     // No process is running, so an instance must be created from a registered
                     // ProgID.
@@ -38,10 +37,8 @@ namespace MD_SW_ConnectSW
                         List<SwVersionInfo> List = GetSwVersionInfoByRegistry();
                         if (List.Count == 1)
                         {
-                            Type _type;
-                            _type = Type.GetTypeFromProgID(List[0].ProgID);
                             // This goes through the setter, so the new instance is made visible.
-                            iSwApp = Activator.CreateInstance(_type) as SldWorks;
+                            iSwApp = Activator.CreateInstance(Type.GetTypeFromProgID(List[0].ProgID)) as SldWorks;
                         }
                         else if (List.Count > 1)
                         {
@@ -54,13 +51,12 @@ namespace MD_SW_ConnectSW
                     }
                     else if (swProcess.Length == 1)
                     { 
-                            swProcess[0].Dispose();
-                            bool res = false;
+                        swProcess[0].Dispose();
                         // Up to nine attempts are made, stopping as soon as a reference is
                         // obtained.
                         for (int n = 1; n < 10; n++)
                         {
-                            res = GetActiveSldWorks();
+                            GetActiveSldWorks();
                             if (iswapp != null)
                             { 
                             break;
@@ -114,9 +110,7 @@ namespace MD_SW_ConnectSW
                     List<SwVersionInfo> List = GetSwVersionInfoByRegistry();
                     if (List.Count == 1)
                     {
-                        Type _type;
-                        _type = Type.GetTypeFromProgID(List[0].ProgID);
-                        iSwApp = Activator.CreateInstance(_type) as SldWorks;
+                        iSwApp = Activator.CreateInstance(Type.GetTypeFromProgID(List[0].ProgID)) as SldWorks;
                     }
                     else if (List.Count > 1)
                     {
