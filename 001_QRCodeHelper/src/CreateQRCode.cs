@@ -26,8 +26,7 @@ namespace QRCodeHelper
                     enc.QRCodeVersion = version;
                     // The encoding lookup is inside the try, so an unknown encoding name is also
                     // caught, and every version up to 30 is retried before null comes back.
-                    Bitmap bm = enc.Encode(txt, System.Text.Encoding.GetEncoding(encodingName));
-                    return bm;
+                    return enc.Encode(txt, System.Text.Encoding.GetEncoding(encodingName));
                 }
                 catch (Exception)
                 {
